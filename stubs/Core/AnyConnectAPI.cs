@@ -54,7 +54,7 @@ namespace Core
 			this.IpState6 = ip6;
 		}
 
-		public void SamlStateChanged([MarshalAs(UnmanagedType.U1)] bool enabled, string orgId, string username)
+		public void SamlStateChanged(bool enabled, string orgId, string username)
 		{
 			this.SamlEnabled = enabled;
 			this.SamlOrgId = orgId;
