@@ -58,10 +58,8 @@ namespace ModuleSupport
 		{
 			// This entry name must match the one written in GetObjectData, or deserialization
 			// fails to find the nested exception.
-			string entryName = "NestedException";
-			Type entryType = typeof(Exception);
 			this.NestedException = (Exception) 
-				info.GetValue(entryName, entryType);
+				info.GetValue("NestedException", typeof(Exception));
 		}
 
 		public ModuleLoadExceptionHandlerException(
@@ -121,10 +119,7 @@ namespace ModuleSupport
 			// The base data is written first so the nested exception is added alongside the
 			// standard exception fields.
 			base.GetObjectData(info, context);
-			string entryName = "NestedException";
-			Exception entryValue = this.NestedException;
-			Type entryType = typeof(Exception);
-			info.AddValue(entryName, entryValue, entryType);
+			info.AddValue("NestedException", this.NestedException, typeof(Exception));
 		}
 	}
 }
