@@ -40,7 +40,7 @@ partial class MyAnyConnectAPICallback : IAnyConnectAPICallback
     private string _customerNetworkProbeDomain;
     private bool _customerNetworkProbeRecurses;
 
-	private ulong _zscalerTunnelPID = 0;
+	private uint _zscalerTunnelPID = 0;
 
 	/// <summary>
 	/// Reapplies the IPv4 redirection from the cached settings, for example after the tunnel

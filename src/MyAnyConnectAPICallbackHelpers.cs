@@ -42,7 +42,7 @@ public partial class MyAnyConnectAPICallback
 			uint[] excluded = pids;
 			if (this._zscalerTunnelPID != 0)
 			{
-				excluded = (pids ?? new uint[0]).Append((uint)this._zscalerTunnelPID).ToArray();
+				excluded = (pids ?? new uint[0]).Append(this._zscalerTunnelPID).ToArray();
 			}
 			this._api.ChangeDnsRedirection(family, redirect, whitelist, excluded, resolvers);
 		}
